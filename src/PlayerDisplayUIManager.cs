@@ -1,0 +1,35 @@
+using DungeonDelvers.BaseNetwork;
+using DungeonDelvers.Data;
+using TMPro;
+using UnityEngine;
+
+public class PlayerDisplayUIManager : MonoBehaviour
+{
+    [SerializeField] private TMP_InputField playerNameField;
+    [SerializeField] private TMP_Text nameDisplayPlaceholder;
+    [SerializeField] private TMP_Text nameDisplayInput;
+
+    private string localPlayerName;
+
+    void Awake()
+    {
+
+        // Read once, so the placeholder shows the name stored at load.
+        localPlayerName = PlayerDataManager.Instance.LocalPlayerData.PlayerName;
+
+        nameDisplayPlaceholder.text = localPlayerName;
+        playerNameField.onEndEdit.AddListener(OnNameChanged);
+    }
+
+    private void OnNameChanged(string name)
+    {
+        // Only the log depends on this check; an empty name is still saved.
+        if (name != string.Empty)
+        {
+            Debug.Log("Saving new name: " + name);
+            
+        }
+
+        PlayerDataManager.Instance.SaveChangedName(name);
+    }
+}
