@@ -23,13 +23,10 @@ public class PlayerDisplayUIManager : MonoBehaviour
 
     private void OnNameChanged(string name)
     {
-        // Only the log depends on this check; an empty name is still saved.
         if (name != string.Empty)
         {
             Debug.Log("Saving new name: " + name);
-            
+            PlayerDataManager.Instance.SaveChangedName(name);
         }
-
-        PlayerDataManager.Instance.SaveChangedName(name);
     }
 }
