@@ -57,9 +57,9 @@ public static class Program
                 default: Console.WriteLine("Commands: click NAME, type NAME TEXT, key KEY, press ACTION [X Y], release ACTION, pick NAME N, frames N, scene NAME, show, quit"); break;
             }
         }
-        catch (Exception e) when (e is FormatException or ArgumentException)
+        catch (Exception e)
         {
-            Console.WriteLine("Cannot do that: " + e.Message);
+            Debug.LogException(e);
         }
         if (!Engine.HasQuit) Engine.RunFrame();
     }

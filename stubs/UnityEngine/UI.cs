@@ -82,15 +82,8 @@ namespace TMPro
         public UnityEvent<string> onSubmit { get; } = new();
         public UnityEvent<string> onEndEdit { get; } = new();
         public UnityEvent<string> onDeselect { get; } = new();
-        public bool isFocused { get; private set; }
-
-        public void ActivateInputField()
-        {
-            EventSystem.current.SetSelectedGameObject(gameObject);
-            isFocused = true;
-        }
-
-        public void DeactivateInputField() => isFocused = false;
+        public void ActivateInputField() => EventSystem.current.SetSelectedGameObject(gameObject);
+        public void DeactivateInputField() { }
     }
 
     public class TMP_Dropdown : MonoBehaviour
