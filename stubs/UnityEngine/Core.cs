@@ -52,9 +52,10 @@ namespace UnityEngine
             map[source.transform] = copy.transform;
             foreach (Component component in source.components.Skip(1))
             {
-                map[component] = (Component)Activator.CreateInstance(component.GetType());
-                ((Component)map[component]).owner = copy;
-                copy.components.Add((Component)map[component]);
+                var clone = (Component)Activator.CreateInstance(component.GetType());
+                clone.owner = copy;
+                copy.components.Add(clone);
+                map[component] = clone;
             }
             foreach (Transform child in source.transform) Copy(child.gameObject, copy.transform, map);
             return copy;
