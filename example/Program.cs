@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -34,7 +35,12 @@ public static class Program
         {
             switch (words[0])
             {
-                case "click": Find<Button>(name)?.onClick.Invoke(); break;
+                case "click":
+                    Button button = Find<Button>(name);
+                    if (button == null) break;
+                    EventSystem.current.SetSelectedGameObject(button.gameObject);
+                    button.onClick.Invoke();
+                    break;
                 case "type":
                     TMP_InputField field = Find<TMP_InputField>(name);
                     if (field == null) break;

@@ -15,6 +15,7 @@ public class JoinLobbyManager : MonoBehaviour
     private GameObject newDisplaySingle;
     private Vector2 containerSizeDelta;
     private int difficulty;
+    private int queryCount;
 
     // Start is called before the first frame update
     void Start()
@@ -46,8 +47,11 @@ public class JoinLobbyManager : MonoBehaviour
     /// </summary>
     private async void CreateCardsFromList()
     {
+        int query = ++queryCount;
         lobbyQuery.WithMaxResults(10);
         Lobby[] lobbies = await lobbyQuery.RequestAsync();
+        // A Refresh made while this query waited has cleared the list and asked again.
+        if (query != queryCount) return;
         if (lobbies != null)
         {
             foreach (Lobby lobby in lobbies)

@@ -79,6 +79,7 @@ public class LobbyChatManager : MonoBehaviour
         if (isChatting)
         {
             Debug.Log("Deactivated Chat");
+            ApplicationController.Instance.isTyping = false;
             textImputField.DeactivateInputField();
             textImputField.text = null;
             isChatting = false;

@@ -57,4 +57,11 @@ public class ChatTests : GameTest
         Run("key Backspace");
         Assert.False(Chatting() || ApplicationController.Instance.isTyping);
     }
+
+    [Fact]
+    public void ClickingElsewhereClosesTheChatAndEndsTyping()
+    {
+        Run("key Slash", "click HideConsole");
+        Assert.False(Chatting() || ApplicationController.Instance.isTyping);
+    }
 }

@@ -22,11 +22,10 @@ namespace DungeonDelvers.BaseNetwork
             {
                 Instance = this;
                 DontDestroyOnLoad(gameObject);
+                Application.quitting += OnApplicationQuit;
             }
             else
                 Destroy(gameObject);
-
-            Application.quitting += OnApplicationQuit;
         }
 
         /// <summary>
