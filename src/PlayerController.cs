@@ -31,7 +31,7 @@ public class PlayerController : MonoBehaviour
     private float verticalVelocity;
     private readonly float terminalVelocity = 53.0f;
     private Vector3 inputDirection;
-    private bool isSpringing;
+    private bool isSprinting;
     private float jumpTimeoutDelta;
     private float fallTimeoutDelta;
     private Vector3 groundCheckSphere;
@@ -70,18 +70,18 @@ public class PlayerController : MonoBehaviour
     private void OnSprintStateChange(InputAction.CallbackContext context)
     {
         // Toggle Speed
-        if (!isSpringing)
+        if (!isSprinting)
         {
             if (inputManager.Player.Sprint.triggered)
             {
-                isSpringing = true;
+                isSprinting = true;
                 moveSpeed = sprintSpeed;
                 return;
             }
         }
 
         // Base Speed
-        isSpringing = false;
+        isSprinting = false;
         moveSpeed = defaultSpeed;
     }
 

@@ -31,7 +31,7 @@ public class PlayerSpawnManager : NetworkBehaviour
         SceneManager.sceneLoaded += OnSceneChanged;
     }
 
-    private void OnSceneChanged(Scene scene, LoadSceneMode arg1)
+    private void OnSceneChanged(Scene scene, LoadSceneMode loadSceneMode)
     {
         Debug.Log("Scene Changed");
 
@@ -44,17 +44,17 @@ public class PlayerSpawnManager : NetworkBehaviour
     }
 
     [ServerRpc(RequireOwnership = false)]
-    private void SpawnPlayerServerRpc(ulong clinetId, string name, ServerRpcParams serverRpcParams = default)
+    private void SpawnPlayerServerRpc(ulong clientId, string name, ServerRpcParams serverRpcParams = default)
     {
-        if (clinetId != serverRpcParams.Receive.SenderClientId)
+        if (clientId != serverRpcParams.Receive.SenderClientId)
         {
-            Debug.LogWarning("Spawn request for client " + clinetId.ToString() + " sent by client " + serverRpcParams.Receive.SenderClientId.ToString() + " was ignored");
+            Debug.LogWarning("Spawn request for client " + clientId.ToString() + " sent by client " + serverRpcParams.Receive.SenderClientId.ToString() + " was ignored");
             return;
         }
 
-        Debug.Log("Spawning character with id: " + clinetId.ToString());
+        Debug.Log("Spawning character with id: " + clientId.ToString());
         GameObject newObj = Instantiate(playerPrefab);
-        newObj.GetComponent<NetworkObject>().SpawnAsPlayerObject(clinetId, true);
+        newObj.GetComponent<NetworkObject>().SpawnAsPlayerObject(clientId, true);
         newObj.name = name;
     }
 

@@ -18,7 +18,7 @@ namespace DungeonDelvers.LobbyNetwork
         }
 
         [ServerRpc(RequireOwnership = false)]
-        private void SpawnPlayerServerRpc(ulong clinetId, string name, ServerRpcParams serverRpcParams = default)
+        private void SpawnPlayerServerRpc(ulong clientId, string name, ServerRpcParams serverRpcParams = default)
         {
             // The owner comes from the RPC sender, not from the passed id.
             ulong senderClientId = serverRpcParams.Receive.SenderClientId;
