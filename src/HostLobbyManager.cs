@@ -15,7 +15,7 @@ public class HostLobbyManager : MonoBehaviour
     [SerializeField] private Button submitButton;
     public bool isPrivate { get; private set; }
     public int difficultyLevel { get; private set; }
-    private readonly Vector3 origScale = new Vector3(1f, 1f, 1f);
+    private readonly Vector3 origScale = Vector3.one;
 
     private void Awake()
     {
