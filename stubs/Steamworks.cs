@@ -34,7 +34,7 @@ namespace Steamworks
         {
             var lobby = new Lobby((ulong)Random.Shared.NextInt64(1, long.MaxValue));
             new LobbyRecord { Owner = SteamClient.SteamId, OwnerName = SteamClient.Name, Members = { SteamClient.SteamId }, MaxMembers = maxMembers }.Write(lobby.Id);
-            OnLobbyEntered?.Invoke(lobby);
+            Entered(lobby);
             return Task.FromResult<Lobby?>(lobby);
         }
 
@@ -51,7 +51,7 @@ namespace Steamworks.Data
         public Lobby(ulong id) => Id = id;
         public ulong Id { get; }
         private LobbyRecord Record => LobbyRecord.Read(Id);
-        public Friend Owner => new() { Id = Record?.Owner ?? 0, Name = Record?.OwnerName };
+        public Friend Owner => Record is { } record ? new() { Id = record.Owner, Name = record.OwnerName } : default;
         public int MemberCount => Record?.Members.Count ?? 0;
         public int MaxMembers => Record?.MaxMembers ?? 0;
         public string GetData(string key) => Record?.Data.GetValueOrDefault(key) ?? "";
