@@ -8,8 +8,8 @@ public class MenuTests : GameTest
     {
         Assert.Contains("Setup Complete: Loading MainMenu", Logs);
         Assert.NotNull(Find("MainMenu/MainMenuOptions/Play"));
-        Assert.Null(Program.Find<Transform>("PlayOptions"));
-        Assert.Null(Program.Find<Transform>("HostLobbyOptions"));
+        Assert.Null(Find("PlayOptions"));
+        Assert.Null(Find("HostLobbyOptions"));
     }
 
     [Fact]
@@ -19,10 +19,10 @@ public class MenuTests : GameTest
         Assert.Contains("Settings", Logs);
         Run("click Play");
         Assert.NotNull(Find("PlayOptions"));
-        Assert.Null(Program.Find<Transform>("MainMenuOptions"));
+        Assert.Null(Find("MainMenuOptions"));
         Run("click HostLobby");
         Assert.NotNull(Find("HostLobbyOptions"));
-        Assert.Null(Program.Find<Transform>("PlayOptions"));
+        Assert.Null(Find("PlayOptions"));
     }
 
     [Fact]
@@ -30,6 +30,6 @@ public class MenuTests : GameTest
     {
         Run("click Play", "click JoinLobby");
         Assert.NotNull(Find("JoinLobbyOptions"));
-        Assert.Null(Program.Find<Transform>("PlayOptions"));
+        Assert.Null(Find("PlayOptions"));
     }
 }

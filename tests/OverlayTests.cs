@@ -24,7 +24,7 @@ public class OverlayTests : GameTest
     public void HideConsoleTogglesThePanel()
     {
         Run("click HideConsole");
-        Assert.Null(Program.Find<Transform>("ConsolePanel"));
+        Assert.Null(Find("ConsolePanel"));
         Assert.Equal("V", Find<TMP_Text>("HideConsole/Text").text);
         Run("click HideConsole");
         Assert.NotNull(Find("ConsolePanel"));
